@@ -171,6 +171,11 @@ namespace GarriTor.Wave
             }
         }
 
+        ~Resampler()
+        {
+            this.Dispose(false);
+        }
+
         public void Dispose()
         {
             this.Dispose(true);

@@ -92,7 +92,7 @@ namespace GarriTor.Wave
 
         /// <summary>
         /// Only ever returns true; a channel count other than 1 throws instead. Calling twice
-        /// allocates anew without freeing the old buffers.
+        /// frees the old buffers before allocating anew.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
         unsafe public bool Init()
@@ -112,6 +112,7 @@ namespace GarriTor.Wave
             //Generate FIR tap using IPP
             filterLength = upSample * 2 - 1;
             tempInt = upSample; //Duplicate for C++/CLI stupidity
+            Cleanup();
             pTaps = Module1.ippsMalloc_32f(tempInt * 2 - 1);
             // Rising half: taps 0..up-1 run 1/up, 2/up, ... up to 1.0.
             Module1.ippsVectorRamp_32f(pTaps, tempInt, (float)1 / (float)tempInt, (float)1 / (float)tempInt);
@@ -164,6 +165,8 @@ namespace GarriTor.Wave
             {
                 Module1.ippsFree(pTaps);
                 Module1.ippsFree(pDelayLine);
+                pTaps = null;
+                pDelayLine = null;
             }
             else
             {

@@ -30,6 +30,7 @@ public class ResamplerTests
             {
                 Assert.Equal(Math.Min(i + 1, 959 - i) / 480f, taps[i], 1e-5f);
             }
+            resampler.Dispose();
         }
     }
 

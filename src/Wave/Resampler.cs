@@ -97,8 +97,6 @@ namespace GarriTor.Wave
         [return: MarshalAs(UnmanagedType.U1)]
         unsafe public bool Init()
         {
-            int tempInt;
-
             if (m_InputConfig.Channels != 1)
                 throw new NotSupportedException("No Channel merging/(de)interleaving supported! Amount of Channels must be 1.");
             if (m_OutputConfig.Channels != 1)
@@ -111,17 +109,15 @@ namespace GarriTor.Wave
 
             //Generate FIR tap using IPP
             filterLength = upSample * 2 - 1;
-            tempInt = upSample; //Duplicate for C++/CLI stupidity
             Cleanup();
-            pTaps = Module1.ippsMalloc_32f(tempInt * 2 - 1);
+            pTaps = Module1.ippsMalloc_32f(filterLength);
             // Rising half: taps 0..up-1 run 1/up, 2/up, ... up to 1.0.
-            Module1.ippsVectorRamp_32f(pTaps, tempInt, (float)1 / (float)tempInt, (float)1 / (float)tempInt);
-            tempInt = upSample;
+            Module1.ippsVectorRamp_32f(pTaps, upSample, 1f / upSample, 1f / upSample);
             // Falling half starts at index up-1, rewriting the 1.0 peak, then steps down by 1/up,
             // so the two ramps share one tap.
-            Module1.ippsVectorRamp_32f(pTaps + (tempInt - 1), tempInt, 1, (float)-1/(float)tempInt);
+            Module1.ippsVectorRamp_32f(pTaps + (upSample - 1), upSample, 1, -1f / upSample);
             // Ceiling of filterLength/up, e.g. (480+959-1)/480 = 2 samples.
-            delayLength = ((tempInt = upSample) + filterLength - 1) / tempInt;
+            delayLength = (upSample + filterLength - 1) / upSample;
             pDelayLine = Module1.ippsMalloc_16s(delayLength);
             // Zeroed so the first output reads silence as history.
             Module1.ippsZero_16s(pDelayLine, delayLength);

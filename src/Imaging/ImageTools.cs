@@ -9,7 +9,7 @@ namespace GarriTor.Imaging
         unsafe public ImageTools()
         {
             //Must be manually inlined since C#/CLI does not init static constructors
-            Module1.ippStaticInit();
+            Ipp.ippStaticInit();
         }
     }
 }

@@ -80,14 +80,14 @@ namespace GarriTor.Wave
 
         unsafe private void Cleanup()
         {
-            Module1.ippsFree(pTaps);
-            Module1.ippsFree(pDelayLine);
+            Ipp.ippsFree(pTaps);
+            Ipp.ippsFree(pDelayLine);
         }
 
         unsafe private void FinalCleanup()
         {
-            Module1.ippsFree(pTaps);
-            Module1.ippsFree(pDelayLine);
+            Ipp.ippsFree(pTaps);
+            Ipp.ippsFree(pDelayLine);
         }
 
         /// <summary>
@@ -110,17 +110,17 @@ namespace GarriTor.Wave
             //Generate FIR tap using IPP
             filterLength = upSample * 2 - 1;
             Cleanup();
-            pTaps = Module1.ippsMalloc_32f(filterLength);
+            pTaps = Ipp.ippsMalloc_32f(filterLength);
             // Rising half: taps 0..up-1 run 1/up, 2/up, ... up to 1.0.
-            Module1.ippsVectorRamp_32f(pTaps, upSample, 1f / upSample, 1f / upSample);
+            Ipp.ippsVectorRamp_32f(pTaps, upSample, 1f / upSample, 1f / upSample);
             // Falling half starts at index up-1, rewriting the 1.0 peak, then steps down by 1/up,
             // so the two ramps share one tap.
-            Module1.ippsVectorRamp_32f(pTaps + (upSample - 1), upSample, 1, -1f / upSample);
+            Ipp.ippsVectorRamp_32f(pTaps + (upSample - 1), upSample, 1, -1f / upSample);
             // Ceiling of filterLength/up, e.g. (480+959-1)/480 = 2 samples.
             delayLength = (upSample + filterLength - 1) / upSample;
-            pDelayLine = Module1.ippsMalloc_16s(delayLength);
+            pDelayLine = Ipp.ippsMalloc_16s(delayLength);
             // Zeroed so the first output reads silence as history.
-            Module1.ippsZero_16s(pDelayLine, delayLength);
+            Ipp.ippsZero_16s(pDelayLine, delayLength);
 
             isInitialized = true;
             return true;
@@ -159,8 +159,8 @@ namespace GarriTor.Wave
         {
             if (disposing)
             {
-                Module1.ippsFree(pTaps);
-                Module1.ippsFree(pDelayLine);
+                Ipp.ippsFree(pTaps);
+                Ipp.ippsFree(pDelayLine);
                 pTaps = null;
                 pDelayLine = null;
             }

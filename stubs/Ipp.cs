@@ -3,7 +3,7 @@
 // work in managed code: native memory from NativeMemory, ramps and zeroing in plain loops.
 using System.Runtime.InteropServices;
 
-public static unsafe class Module1
+public static unsafe class Ipp
 {
     // IppStatus ippStsNoErr; there is one managed code path and no processor-specific one to pick.
     public static int ippStaticInit()
